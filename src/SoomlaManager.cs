@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System;
+using UnityEngine;
+using Soomla;
+using Soomla.Store;
+
+[Serializable]
+public class Items
+{
+    [SerializeField]
+    public string purchaseId;
+}
+
+public class SoomlaManager : MonoBehaviour
+{
+   
+    public Items[] inAppItem;
+    string s = "<nothing>";
+
+    // Use this for initialization
+    void Start()
+    {
+        Debug.Log("Initialize Soomla Foo Purchase Items No-" + inAppItem.Length);
+        SoomlaStore.Initialize(new SoomlaCore(inAppItem));
+        //1-Purchase item
+        StoreEvents.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
+
+        StoreEvents.OnMarketPurchase += OnMarketPurchase;
+
+        StoreEvents.OnItemPurchaseStarted += OnItemPurchaseStarted;
+
+        //4-Game item purchased
+        StoreEvents.OnItemPurchased += OnItemPurchased;
+    }
+
+    public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi)
+    {
+        Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
+        s += "OnMarketPurchaseStarted: " + pvi.ItemId;
+    }
+
+    public void OnItemPurchaseStarted(PurchasableVirtualItem pvi)
+    {
+        Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
+        s += "OnItemPurchaseStarted: " + pvi.ItemId;
+    }
+
+    public void OnMarketPurchase(PurchasableVirtualItem pvi, string item, Dictionary<string, string> parameters)
+    {
+        Debug.Log("OnMarketPurchase: " + pvi.ItemId);
+
+        if (pvi.ItemId==inAppItem[0].purchaseId)
+        {
+            Debug.Log("Test Purchased rmv Successfully !");
+            PlayerPrefsX.SetBool("airport_parking_remove_ads", true);
+            ConsoliAds.Instance.HideBanner();
+            ConsoliAds.Instance.hideAds = true;
+        }
+        s += "OnMarketPurchase: " + pvi.ItemId;
+    }
+
+    public void OnItemPurchased(PurchasableVirtualItem pvi, string item)
+    {
+        Debug.Log("OnItemPurchased: " + pvi.ItemId);
+        s += "OnItemPurchased: " + pvi.ItemId;
+    }
+
+    public void OnStoreControllerInitialized()
+    {
+        Debug.Log("OnStoreControllerInitialized");
+
+        s += "OnStoreControllerInitialized";
+    }
+
+    public void OnUnexpectedErrorInStore(string err)
+    {
+
+        Debug.Log("OnUnexpectedErrorInStore" + err);
+        s += "OnUnexpectedErrorInStore" + err;
+    }
+}
