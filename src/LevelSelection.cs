@@ -56,8 +56,8 @@ public class LevelSelection : MonoBehaviour {
 	public void Level(int lvl)
 	{
 		Click ();
-		currLvl = lvl;
 		if (lvl <= unlocks) {
+			currLvl = lvl;
 			EnableInfo ();
 		}
 	}
