@@ -46,7 +46,7 @@ public static class Scenes
 		dragon.AddComponent<Collider> ().size = new Vector3 (4, 4, 4);
 		dragon.AddComponent<AudioSource> ();
 		dragon.AddComponent<Animator> ();
-		dragon.AddComponent<RCCCarControllerV2> ().speed = 0.2f;
+		dragon.AddComponent<RCCCarControllerV2> ().speed = 0.05f;
 		Obj ("dragon_skin", parent: dragon).AddComponent<Animation> ();
 		Obj ("Camera").AddComponent<FollowCamera> ();
 		Obj ("Ground", tag: "Enviornment").AddComponent<Collider> ().size = new Vector3 (1000, 1, 1000);
@@ -128,8 +128,9 @@ public static class Program
 		while (!Engine.Quit && (line = Console.ReadLine ()) != null) Run (line.Trim ());
 	}
 
-	// "wait <seconds>", "key <KeyCode>", "<object> <method> [argument]", or "look <object>",
-	// which tells where the object is and where it faces, as the screen would show it.
+	// "wait <seconds>", "key <KeyCode>", "<object> <method> [argument]", "video" (a rewarded
+	// video watched to its end), or "look <object>", which tells where the object is and where
+	// it faces, as the screen would show it.
 	public static void Run (string line)
 	{
 		var words = line.Split (' ', 3);
@@ -138,6 +139,9 @@ public static class Program
 			for (int frame = 0; frame < float.Parse (words[1]) * 50 && !Engine.Quit; frame++) Engine.Step ();
 		else if (words[0] == "key") {
 			Engine.Press (Enum.Parse<KeyCode> (words[1]));
+			Engine.Step ();
+		} else if (words[0] == "video") {
+			ConsoliAds.onRewardedVideoAdCompletedEvent ();
 			Engine.Step ();
 		} else if (words[0] == "look" && GameObject.Find (words[1]) is GameObject seen) {
 			Vector3 facing = seen.transform.forward;

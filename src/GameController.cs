@@ -294,6 +294,8 @@ public class GameController : MonoBehaviour {
 
     public void ShowPurchaseDia()
     {
+        purchaseDia.GetComponent<Animator>().SetBool("ShowIAP", true);
+        purchaseDia.GetComponent<Animator>().SetBool("HideIAP", false);
     }
 
     public void RemovePurchaseDia()
@@ -304,9 +306,11 @@ public class GameController : MonoBehaviour {
 
     public void Buy1()
     {
+        Soomla.Store.StoreInventory.BuyItem(Soomla.SoomlaCore.goods[0].ItemId);
     }
     public void Buy2()
     {
+        Soomla.Store.StoreInventory.BuyItem(Soomla.SoomlaCore.goods[1].ItemId);
     }
 
     public void StopWingSfx()
