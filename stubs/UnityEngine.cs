@@ -13,9 +13,9 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static readonly Dictionary<int, Action> Scenes = new Dictionary<int, Action> ();
-		public static readonly List<GameObject> Objects = new List<GameObject> ();
+		internal static readonly List<GameObject> Objects = new List<GameObject> ();
 		public static bool Quit;
-		public static int Frame, Current;
+		internal static int Frame, Current;
 		internal static bool Building;
 		internal static int? Pending;
 		internal static readonly List<Routine> Routines = new List<Routine> ();
@@ -195,7 +195,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !dead && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive (bool value)
@@ -259,8 +258,6 @@ namespace UnityEngine
 		protected virtual void Toggled () { }
 	}
 
-	public class Coroutine { }
-
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started, live;
@@ -272,12 +269,11 @@ namespace UnityEngine
 			return b;
 		}
 
-		public Coroutine StartCoroutine (IEnumerator routine)
+		public void StartCoroutine (IEnumerator routine)
 		{
 			var r = new Routine { owner = this, body = routine };
 			Engine.Routines.Add (r);
 			r.Next ();
-			return new Coroutine ();
 		}
 
 		public void StopCoroutine (IEnumerator routine) => Engine.Routines.RemoveAll (r => r.body == routine);
@@ -461,18 +457,18 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public bool isPlaying;
+		bool playing;
 
 		public void Play ()
 		{
 			Engine.Log ("sound " + path);
-			isPlaying = true;
+			playing = true;
 		}
 
 		public void Stop ()
 		{
-			if (isPlaying) Engine.Log ("sound " + path + " stopped");
-			isPlaying = false;
+			if (playing) Engine.Log ("sound " + path + " stopped");
+			playing = false;
 		}
 
 		protected override void Toggled ()
@@ -487,7 +483,6 @@ namespace UnityEngine
 		internal static double now;
 		static float scale = 1;
 		public static float deltaTime;
-		public static float time => (float)now;
 
 		public static float timeScale {
 			get => scale;
