@@ -141,7 +141,7 @@ public static class Program
 			Engine.Press (Enum.Parse<KeyCode> (words[1]));
 			Engine.Step ();
 		} else if (words[0] == "video") {
-			ConsoliAds.onRewardedVideoAdCompletedEvent ();
+			ConsoliAds.onRewardedVideoAdCompletedEvent?.Invoke ();
 			Engine.Step ();
 		} else if (words[0] == "look" && GameObject.Find (words[1]) is GameObject seen) {
 			Vector3 facing = seen.transform.forward;
