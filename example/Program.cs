@@ -71,7 +71,7 @@ public static class Scenes
 		foreach (var level in game.Levels) {
 			var archer = Obj ("Archer", parent: level, at: new Vector3 (6, 5, 14));
 			archer.AddComponent<Animation> ();
-			var bow = Obj ("Bow", parent: archer).AddComponent<InRangeArrowMan> ();
+			var bow = Obj ("Bow", parent: archer, at: new Vector3 (0.5f, 1.5f, 0)).AddComponent<InRangeArrowMan> ();
 			bow.arrowPrefab = arrow;
 			bow.fireSpeed = 20;
 			var axe = Obj ("AxeBarbarian", parent: level, at: new Vector3 (0, 0, 4));

@@ -58,15 +58,15 @@ public class BarbarianLookAt : MonoBehaviour {
 				moveDirection.y -= 20 * Time.deltaTime;
 				GetComponent<CharacterController>().Move(moveDirection * Time.deltaTime);
 			}
-			if(GetComponent<CharacterController>().isGrounded)
+			else
 			{
 				// Forward speed is 0.5 times moveSpeed; the default 5 gives 2.5 units per second.
 				moveDirection = new Vector3(0,0,0.5f);
 				moveDirection = transform.TransformDirection(moveDirection);
 				moveDirection *= moveSpeed;
+				moveDirection.y -= 20 * Time.deltaTime;
+				GetComponent<CharacterController>().Move(moveDirection * Time.deltaTime);
 			}
-			moveDirection.y -= 20 * Time.deltaTime;
-			GetComponent<CharacterController>().Move(moveDirection * Time.deltaTime);
 		}
 		// Within 10 units any enemy with a Body plays idle. At exactly 10 neither branch runs.
 		if(Vector3.Distance(movableLookDirection,transform.position) < 10 && transform.FindChild("Body") != null)

@@ -138,7 +138,10 @@ public class HuntTests : Play
 	[Fact]
 	public void ArchersShootAtTheLivingDragonAndStopWhenItDies ()
 	{
-		string shooting = Hunt (1, "wait 4");
+		string shooting = Hunt (1, "wait 1");
+		Vector3 aim = Object.FindObjectOfType<InRangeArrowMan> ().transform.forward * 20, flight = Object.FindObjectOfType<ArrowMove> ().GetComponent<Rigidbody> ().velocity;
+		Assert.InRange (Vector3.Distance (new Vector3 (aim.x, 0, aim.z), new Vector3 (flight.x, 0, flight.z)), 0, 0.01f);
+		shooting += Run ("wait 3");
 		Assert.Contains ("Level1/Archer plays idle", shooting);
 		Assert.Equal (2, Count (shooting, "created Arrow"));
 		Object.FindObjectOfType<FollowCamera> ().isDied = true;
