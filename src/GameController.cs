@@ -41,9 +41,7 @@ public class GameController : MonoBehaviour {
             currentTime -= Time.deltaTime;
             int minutes = (int)currentTime / 60;
             int seconds = (int)currentTime % 60;
-            int fraction = (int)(currentTime * 100) % 100;
-            float miliseconds = currentTime;
-            Timer.text = string.Empty + string.Format("{0:00}:{1:00}", minutes, seconds);
+            Timer.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
             if (currentTime <=15&&currentTime>0&& Time.timeScale != 0)
             {
