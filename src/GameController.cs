@@ -187,12 +187,12 @@ public class GameController : MonoBehaviour {
         PlayWingSfx();
         InvokeRepeating("TimerSound", 1, 1);
         GameObject.Find("Dragon").SendMessage("RewardResumeonHealth");
-        StartCoroutine(Check());
+        StartCoroutine(ResumeFlying());
         PlayBg();
 
     }
 
-    IEnumerator Check()
+    IEnumerator ResumeFlying()
     {
         yield return new WaitForSeconds(0.9f);
         Debug.Log("playerr");
