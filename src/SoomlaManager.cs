@@ -15,7 +15,7 @@ public class SoomlaManager : MonoBehaviour
 {
    
     public Items[] inAppItem;
-    string s = "<nothing>";
+    string eventLog = "<nothing>";
 
     // Use this for initialization
     void Start()
@@ -36,13 +36,13 @@ public class SoomlaManager : MonoBehaviour
     public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi)
     {
         Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
-        s += "OnMarketPurchaseStarted: " + pvi.ItemId;
+        eventLog += "OnMarketPurchaseStarted: " + pvi.ItemId;
     }
 
     public void OnItemPurchaseStarted(PurchasableVirtualItem pvi)
     {
         Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
-        s += "OnItemPurchaseStarted: " + pvi.ItemId;
+        eventLog += "OnItemPurchaseStarted: " + pvi.ItemId;
     }
 
     public void OnMarketPurchase(PurchasableVirtualItem pvi, string item, Dictionary<string, string> parameters)
@@ -56,26 +56,26 @@ public class SoomlaManager : MonoBehaviour
             ConsoliAds.Instance.HideBanner();
             ConsoliAds.Instance.hideAds = true;
         }
-        s += "OnMarketPurchase: " + pvi.ItemId;
+        eventLog += "OnMarketPurchase: " + pvi.ItemId;
     }
 
     public void OnItemPurchased(PurchasableVirtualItem pvi, string item)
     {
         Debug.Log("OnItemPurchased: " + pvi.ItemId);
-        s += "OnItemPurchased: " + pvi.ItemId;
+        eventLog += "OnItemPurchased: " + pvi.ItemId;
     }
 
     public void OnStoreControllerInitialized()
     {
         Debug.Log("OnStoreControllerInitialized");
 
-        s += "OnStoreControllerInitialized";
+        eventLog += "OnStoreControllerInitialized";
     }
 
     public void OnUnexpectedErrorInStore(string err)
     {
 
         Debug.Log("OnUnexpectedErrorInStore" + err);
-        s += "OnUnexpectedErrorInStore" + err;
+        eventLog += "OnUnexpectedErrorInStore" + err;
     }
 }
