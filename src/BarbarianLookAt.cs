@@ -37,21 +37,21 @@ public class BarbarianLookAt : MonoBehaviour {
 			Quaternion wantedLookRot = Quaternion.LookRotation(lookDirection);
 			transform.rotation = Quaternion.Slerp(transform.rotation, wantedLookRot, Time.deltaTime *1.0f);
 		}
-		Vector3 movableLookDirection = GameObject.FindGameObjectWithTag("Dragon").transform.position ;
+		Vector3 dragonPosition = GameObject.FindGameObjectWithTag("Dragon").transform.position ;
 		// The dragon's position is moved to this enemy's height, so the 10-unit chase distance is
 		// horizontal.
-		movableLookDirection.Set (movableLookDirection.x,transform.position.y,movableLookDirection.z);
-		if(enemyMovable && Vector3.Distance(movableLookDirection,transform.position) > 10)
+		dragonPosition.Set (dragonPosition.x,transform.position.y,dragonPosition.z);
+		if(enemyMovable && Vector3.Distance(dragonPosition,transform.position) > 10)
 		{
 			transform.FindChild("Body").GetComponent<Animation>().Play("run");
 			if(GetComponent<CharacterController>().enabled == false)
 			{
 				GetComponent<CharacterController>().enabled = true;
 			}
-			Vector3 lookDir2 = GameObject.FindGameObjectWithTag("Dragon").transform.position - transform.position;
-			lookDir2.y = 0;
-			Quaternion wantedLook = Quaternion.LookRotation(lookDir2);
-			transform.rotation = Quaternion.Slerp(transform.rotation, wantedLook, Time.deltaTime *1.0f);
+			Vector3 chaseDirection = GameObject.FindGameObjectWithTag("Dragon").transform.position - transform.position;
+			chaseDirection.y = 0;
+			Quaternion wantedChaseRot = Quaternion.LookRotation(chaseDirection);
+			transform.rotation = Quaternion.Slerp(transform.rotation, wantedChaseRot, Time.deltaTime *1.0f);
 			if(!GetComponent<CharacterController>().isGrounded)
 			{
 				// While airborne, gravity of 20 units per second squared builds up in y.
@@ -69,7 +69,7 @@ public class BarbarianLookAt : MonoBehaviour {
 			}
 		}
 		// Within 10 units any enemy with a Body plays idle. At exactly 10 neither branch runs.
-		if(Vector3.Distance(movableLookDirection,transform.position) < 10 && transform.FindChild("Body") != null)
+		if(Vector3.Distance(dragonPosition,transform.position) < 10 && transform.FindChild("Body") != null)
 		{
 			transform.FindChild("Body").GetComponent<Animation>().Play("idle");
 		}
