@@ -7,11 +7,6 @@ public class InitializeScripts : MonoBehaviour
     public GameObject Cam1, TakeOff_Plane, Cam2, TemCargo, PlayerCam, Player_Plane, btnSkip, ControllesUI,UI,UI_Map;
     bool isPlayed;
 
-    public InitializeScripts()
-    {
-
-    }
-
     // Use this for initialization
     void Start()
     {
