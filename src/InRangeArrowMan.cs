@@ -43,7 +43,7 @@ public class InRangeArrowMan : MonoBehaviour
 				Vector3 targetPoint = GameObject.FindGameObjectWithTag ("Dragon").transform.position + new Vector3 (0, UnityEngine.Random.Range (0f, 20f), 0);
 				
 				transform.LookAt (targetPoint);
-				projectile.GetComponent<Rigidbody> ().velocity = (transform.forward) * fireSpeed;
+				projectile.GetComponent<Rigidbody> ().velocity = transform.forward * fireSpeed;
 				yield return new WaitForSeconds(0.8f);
 			}
 			yield return new WaitForSeconds(0.1f);
