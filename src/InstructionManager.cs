@@ -56,10 +56,10 @@ public class InstructionManager : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 		}
 	}
-	bool stopped,flag;
+	bool stopped,simpleTutStarted;
 	/// <summary>
 	/// Only level 1 reacts. A click advances only when its name equals the shown panel's name.
-	/// After the last controls panel, flag makes SimpleTut start just once.
+	/// After the last controls panel, simpleTutStarted makes SimpleTut start just once.
 	/// </summary>
 	public void BtnClick(string name)
 	{
@@ -78,9 +78,9 @@ public class InstructionManager : MonoBehaviour {
 				
 				if(index >= Controlls_Tut.Count) 
 				{
-					if(!flag)
+					if(!simpleTutStarted)
 					{
-						flag = true;
+						simpleTutStarted = true;
 						StartCoroutine(SimpleTut());
 					}
 				}
